@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+using System;
+
+public class levelManager : MonoBehaviour 
+{
+	/// <summary>
+	/// Controls the spawning of powerups and coins within 1 pipe. (therefore the script name)
+	/// </summary>
+	public int amtToSpawn;
+	public Transform[] coinPaths;
+	public Transform powerUpSpawn;
+	generationManager manager;
+
+	ArrayList paths = new ArrayList ();
+	
+	void Start () 
+	{
+		manager = GameObject.FindGameObjectWithTag ("SceneManager").GetComponent<generationManager> ();
+		foreach (Transform t in coinPaths) 
+		{
+			paths.Add (t);
+		}
+		StartCoroutine (SpawnCoins ());
+		if (powerUpSpawn != null) SpawnPowerUp ();
+	}
+
+	IEnumerator SpawnCoins () 
+	{
+		System.Random r = new System.Random ();
+
+		while (amtToSpawn != 0) 
+		{
+			//Pick random value
+			int num1 = r.Next (0, paths.Count);
+			
+			//Assign value to t
+			Transform t = (Transform)paths [num1];
+			
+			//Set t to active
+			t.gameObject.SetActive (true);
+			
+			//Remove the transform at "num" from the list.
+			paths.RemoveAt (num1);
+
+			//Decrement amount 
+			amtToSpawn -= 1;
+
+			yield return null;
+		}
+	}
+
+	void SpawnPowerUp () 
+	{
+		Transform temp = null;
+		if (manager.SpawnPowerUp (out temp) == true)
+			Instantiate (temp, powerUpSpawn.position, temp.rotation);
+	}
+}
