@@ -1,5 +1,4 @@
 using System;
-using GameExtension;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -51,25 +50,25 @@ public class Demo : MonoBehaviour
         switch (id)
         {
             case 0:
-                Facade.Instance.ShowInterstitial(AD_POS.AD_POS_START);
+                Facade.Instance.ShowInterstitial(AD_POS.GAME_START);
                 break;
             case 1:
-                Facade.Instance.ShowInterstitial(AD_POS.AD_POS_PAUSE);
+                Facade.Instance.ShowInterstitial(AD_POS.GAME_PAUSE);
                 break;
             case 2:
-                Facade.Instance.ShowInterstitial(AD_POS.AD_POS_PASSLEVEL);
+                Facade.Instance.ShowInterstitial(AD_POS.GAME_PASSLEVEL);
                 break;
             case 3:
-                Facade.Instance.ShowInterstitial(AD_POS.AD_POS_CUSTOM);
+                Facade.Instance.ShowInterstitial(AD_POS.GAME_CUSTOM);
                 break;
             case 4:
-                Facade.Instance.ShowBanner(BANNER_SIZE.SMART_BANNER, AD_POS.AD_POS_BOTTOM);
+                Facade.Instance.ShowBanner(BANNER_SIZE.SIZE_SMART_BANNER, AD_POS.MIDDLE_BOTTOM);
                 break;
             case 5:
                 Facade.Instance.CloseBanner();
                 break;
             case 6:
-                Facade.Instance.ShowAd(AD_MODE.AD_MODE_BEST, AD_POS.AD_POS_EXIT);
+                Facade.Instance.ShowAd(AD_MODE.INTERSTITIAL, AD_POS.GAME_EXIT);
                 break;
             case 7:
                 Facade.Instance.Toast(Facade.Instance.GetLangCode(), true);

@@ -118,6 +118,7 @@ public class FR_MainMenu : MonoBehaviour
 		else{
 			PlayerPrefs.SetInt("SoundDisabled",0);
 		}
+		soundValue = PlayerPrefs.GetInt("SoundDisabled");
 	}
 
 	public void OnAchievementClicked()

@@ -85,7 +85,7 @@ public class GameMenu : MonoBehaviour
 		upgrades = GetComponent<UpgradeMenu>();
 	
 		
-		Facade.Instance.ShowAd(AD_MODE.NORMAL, AD_POS.BOTTOM);
+		Facade.Instance.ShowAd(AD_MODE.BANNER, AD_POS.MIDDLE_BOTTOM);
 	}
 
 	void Update ()
@@ -93,6 +93,8 @@ public class GameMenu : MonoBehaviour
 		coins.text = player.playerCoins.ToString("n0");
 		float z = basePlayer.position.z * 10;
 		score.text = z.ToString("n0");
+		GooglePlayManager.Instance.GameScore = (int)z;
+		GooglePlayManager.Instance.GameCoins = (int)player.playerCoins;
 	}
 	
 	public void OnPause()
@@ -101,7 +103,7 @@ public class GameMenu : MonoBehaviour
 		SetPanelState(gameScore, false);
 		SetPanelState(pauseScreen, true);
 		Time.timeScale = 0;
-		Facade.Instance.ShowAd(AD_MODE.REWARD, AD_POS.BANNER);
+		Facade.Instance.ShowAd(AD_MODE.INTERSTITIAL, AD_POS.GAME_PAUSE);
 	}
 	
 	public void OnResume()
@@ -121,7 +123,7 @@ public class GameMenu : MonoBehaviour
 		
        Upgrade6Amount = PlayerPrefs.GetInt("Upgrade6");
       
-		Facade.Instance.ShowAd(AD_MODE.REWARD, AD_POS.CENTER);		
+		Facade.Instance.ShowAd(AD_MODE.INTERSTITIAL, AD_POS.MIDDLE_MIDDLE);		
 		
 		if (Upgrade6Amount - UsedUpgrade6Amount > 0)
 		{
@@ -133,13 +135,14 @@ public class GameMenu : MonoBehaviour
 		
 		yield return null;
 		
-		Facade.Instance.HideAd(AD_MODE.NORMAL);
+		Facade.Instance.HideAd(AD_MODE.BANNER);
 	}
 	
 	public void EndGame()
 	{
 		//score is points from distance travelled plus coins collected.
 		_score = basePlayer.position.z * 10 + player.playerCoins * 10 + ToyAmount * 1000;
+		GooglePlayManager.Instance.SubmitScoreToLeaderboard((int)_score);
 		if (_score > PlayerPrefs.GetInt("HighScore"))
 		{
 			isHighScore = true;

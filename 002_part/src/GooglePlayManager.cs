@@ -1,6 +1,5 @@
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 public class GooglePlayManager : MonoBehaviour
 {

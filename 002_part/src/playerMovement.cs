@@ -291,7 +291,6 @@ public class playerMovement : MonoBehaviour
 			anim.SetBool (hash.sideStepping, false);
 			speed = 0f;
 			anim.SetFloat (hash.speed, 0f);
-			GooglePlayManager.Instance.SubmitScoreToLeaderboard((int)GameMenu._score);
 			gui.StartCoroutine ("OnGameOver");
 		}
 	}
