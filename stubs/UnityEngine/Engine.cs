@@ -354,7 +354,7 @@ namespace UnityEngine
 		public static void ApplicationFocus(bool focused) { Engine.Broadcast("OnApplicationFocus", focused); }
 		public static void ApplicationQuit() { Engine.Broadcast("OnApplicationQuit"); }
 		public static IDictionary<string, object> Prefs { get { return PlayerPrefs.values; } }
-		public static IEnumerable<GameObject> Objects { get { return Engine.objects.Where(o => o.activeInHierarchy); } }
+		public static IEnumerable<GameObject> Objects { get { return Engine.objects.ToArray(); } }
 
 		/// <summary>Forgets every object, scene, preference and stand-in state, as a new start.</summary>
 		public static void Reset()
