@@ -245,4 +245,365 @@ public class GameTests
 		Play.Start("frames 60", "click FR_MainMenu.OnPlayClicked", "frames 1");
 		Assert.NotNull(Movement);
 	}
+
+	[Fact]
+	public void Run_PipesAheadCoinPathsPowerUpsEvery15SecondsAndSpeedSteps()
+	{
+		Play.Game(1);
+		int mostPipes = 0;
+		var pickups = new System.Collections.Generic.Dictionary<GameObject, float>();
+		float speedAt55 = 0;
+		while (Time.timeSinceLevelLoad < 105)
+		{
+			Autopilot(Time.timeSinceLevelLoad + 1);
+			Assert.False((bool)Play.Field(Movement, "gameOver"));
+			var alive = UnityHost.Objects.Where(o => o.activeInHierarchy && o.name.Contains("Pipe") && o.transform.parent == null).ToList();
+			mostPipes = System.Math.Max(mostPipes, alive.Count);
+			foreach (levelManager pipe in alive.Select(o => o.GetComponent<levelManager>()).Where(l => l != null && l.amtToSpawn == 0))
+				Assert.Equal(2, pipe.coinPaths.Count(t => t.gameObject.activeSelf));
+			foreach (GameObject p in UnityHost.Objects.Where(o => o.CompareTag("PowerUp") && o.activeInHierarchy && !pickups.ContainsKey(o))) pickups[p] = Time.time;
+			if (speedAt55 == 0 && Time.timeSinceLevelLoad >= 55) speedAt55 = Play.Runner.GetComponent<Animator>().GetFloat(Animator.StringToHash("Speed"));
+		}
+		Assert.Equal(4, mostPipes);
+		Assert.True(Play.Runner.position.z > 600);
+		float[] times = pickups.Values.OrderBy(t => t).ToArray();
+		Assert.True(times.Length >= 4);
+		for (int i = 1; i < times.Length; i++) Assert.True(times[i] - times[i - 1] >= 14.9f);
+		Assert.Equal(0.16f, speedAt55, 3);
+		Assert.Equal(0.21f, Play.Runner.GetComponent<Animator>().GetFloat(Animator.StringToHash("Speed")), 3);
+	}
+
+	[Fact]
+	public void Run_PipeWeightsFollowPipeTiming()
+	{
+		Play.Game(1);
+		float[] at = { 10, 30, 50, 70, 90, 110, 130, 150 };
+		float[][] weights = { new float[] { 100, 0, 0 }, new float[] { 50, 50, 0 }, new float[] { 0, 100, 0 }, new float[] { 0, 50, 50 }, new float[] { 0, 0, 100 }, new float[] { 0, 35, 65 }, new float[] { 15, 35, 50 }, new float[] { 15, 35, 50 } };
+		for (int i = 0; i < at.Length; i++)
+		{
+			Time.timeScale = (at[i] - Time.time) / 0.02f;
+			Play.Run("frames 1");
+			Time.timeScale = 1;
+			var w = (Vector3)Play.Call(Generation, "GetPipeWeights");
+			Assert.Equal(weights[i], new[] { w.x, w.y, w.z });
+		}
+	}
+
+	[Fact]
+	public void Controls_JumpSlideAndStepByKeysAndSwipes()
+	{
+		Play.Game(30);
+		var controller = Play.Runner.GetComponent<CharacterController>();
+		Play.Run("key Space", "frames 10");
+		Assert.True(Play.Runner.position.y > 0.3f);
+		Play.Run("frames 40", "swipe up", "frames 5");
+		Assert.True(Play.Runner.position.y > 0.1f);
+		Assert.Equal(2, GooglePlayManager.Instance.jumpCount);
+		Play.Run("frames 40", "key S");
+		Assert.Equal(0f, controller.height);
+		Play.Run("frames 51");
+		Assert.Equal(0.5f, controller.height);
+		Play.Run("swipe down");
+		Assert.Equal(0f, controller.height);
+		Assert.Equal(2, GooglePlayManager.Instance.rollCount);
+		Play.Run("frames 60", "key D", "frames 20");
+		Assert.Equal(0.9f, Play.Runner.position.x);
+		Play.Run("swipe right", "frames 20");
+		Assert.Equal(0.9f, Play.Runner.position.x);
+		Play.Run("swipe left", "frames 20");
+		Assert.Equal(0f, Play.Runner.position.x);
+	}
+
+	[Fact]
+	public void Controls_TouchAnglesPickTheAction()
+	{
+		Play.Game(30);
+		var start = new Vector2(600, 300);
+		void Swipe(float x, float y) { UnityHost.Touch(TouchPhase.Began, start); UnityHost.Touch(TouchPhase.Ended, start + new Vector2(x, y)); Play.Run("frames 20"); }
+		Swipe(100, 50);
+		Assert.Equal(0.9f, Play.Runner.position.x);
+		Swipe(-100, -30);
+		Assert.Equal(0f, Play.Runner.position.x);
+		Swipe(-1, -2);
+		Assert.Equal(0, GooglePlayManager.Instance.rollCount);
+		Swipe(30, -100);
+		Assert.Equal(1, GooglePlayManager.Instance.rollCount);
+		Play.Run("frames 40");
+		Swipe(-30, 100);
+		Assert.Equal(1, GooglePlayManager.Instance.jumpCount);
+	}
+
+	[Fact]
+	public void Controls_AStepIntoAPillarCostsAHeartFillThenTheRun()
+	{
+		Play.Game(127);
+		Play.Run("key A", "frames 20");
+		Assert.Equal(0f, Play.Runner.position.x);
+		Assert.False(Gui.heartFills[0].gameObject.activeSelf);
+		Assert.True(Gui.heartFills[1].gameObject.activeSelf);
+		Play.Run("frames 70", "key A", "frames 20");
+		Assert.True(Gui.heartFills[2].gameObject.activeSelf);
+		Assert.False((bool)Play.Field(Movement, "gameOver"));
+		Play.Run("frames 70", "key A", "frames 20");
+		Assert.True((bool)Play.Field(Movement, "gameOver"));
+	}
+
+	[Fact]
+	public void Coins_CountFlashSoundAndTheHud()
+	{
+		Play.Game(1);
+		while (Collision.playerCoins == 0) Play.Run("frames 1");
+		Assert.True((bool)Play.Field(Collision, "showFlash"));
+		Assert.Contains("[audio] coin at volume 1", Play.Output);
+		Play.Run("frames 1");
+		Assert.Equal("1", Gui.coins.text);
+		Play.Run("frames 4");
+		Assert.False((bool)Play.Field(Collision, "showFlash"));
+		Play.Run("frames 300");
+		Assert.Equal(Collision.playerCoins.ToString("n0"), Gui.coins.text);
+		Assert.Equal((Play.Runner.position.z * 10).ToString("n0"), Gui.score.text);
+		Assert.True(Collision.playerCoins >= 4);
+	}
+
+	[Fact]
+	public void PowerUps_EachPickupDoesItsPart()
+	{
+		Play.Game(30);
+		Transform[] kinds = Generation.powerUps;
+		Take(kinds[0]);
+		Assert.True(Collision.vacuum[0].gameObject.activeSelf);
+		Take(kinds[1]);
+		Assert.Equal(1, PlayerPrefs.GetInt("Upgrade6"));
+		Take(kinds[3]);
+		Assert.Equal(3f, (float)Play.Field(Collision, "nextTimeBonus"));
+		Take(kinds[4]);
+		Assert.Equal("+100", Collision.PiggyBankCount.text);
+		Assert.True(Collision.PiggyBankGui.activeSelf);
+		Assert.True(Collision.playerCoins >= 100);
+		Take(Generation.toys[0]);
+		Assert.True(Collision.ToyScore.activeSelf);
+		Assert.Equal(1, GooglePlayManager.Instance.toyCount);
+		Take(kinds[2]);
+		Assert.True(Movement.babyCart);
+		Assert.True(Movement.babyCartTransform.gameObject.activeSelf);
+		Assert.Equal(0f, (float)Play.Field(Collision, "nextTimeBonus"));
+		Take(kinds[5]);
+		Assert.True(Movement.flyingDisk);
+		Assert.False(Movement.babyCart);
+		Play.Run("frames 60");
+		Assert.Equal(1.5f, Play.Runner.position.y);
+		Assert.Contains(UnityHost.Objects, o => o.name == "Coin(Clone)" && o.transform.position.y > 1.2f);
+		Assert.Equal(1, GooglePlayManager.Instance.flyingDiskCount);
+		Assert.Equal(1, GooglePlayManager.Instance.babyCartCollectedCount);
+		Assert.True(GooglePlayManager.Instance.isUsingPowerUp);
+	}
+
+	[Theory]
+	[InlineData(0, 100)]
+	[InlineData(3, 600)]
+	[InlineData(6, 1000)]
+	public void PowerUps_PiggyBankCoinsAreClamped(int level, int coins)
+	{
+		Play.Start("frames 60", "pref Upgrade3 " + level, "click FR_MainMenu.OnPlayClicked", "frames 1");
+		Take(Generation.powerUps[4]);
+		Assert.Equal("+" + coins, Collision.PiggyBankCount.text);
+	}
+
+	[Fact]
+	public void PowerUps_DurationsGrowWithTheirUpgradesAndTheClock()
+	{
+		Play.Start("frames 60", "pref Upgrade1 1", "pref Upgrade2 1", "pref Upgrade4 1", "click FR_MainMenu.OnPlayClicked", "frames 1");
+		Take(Generation.powerUps[3]);
+		Take(Generation.powerUps[0]);
+		Play.Run("frames " + (14 * 50 - 20));
+		Assert.True(Collision.vacuum[0].gameObject.activeSelf);
+		Play.Run("frames 20");
+		Assert.False(Collision.vacuum[0].gameObject.activeSelf);
+		Take(Generation.powerUps[5]);
+		Play.Run("frames " + (11 * 50 - 15));
+		Assert.True(Movement.flyingDisk);
+		Play.Run("frames 20");
+		Assert.False(Movement.flyingDisk);
+		Assert.DoesNotContain(UnityHost.Objects, o => o.name == "Coin(Clone)");
+	}
+
+	[Fact]
+	public void PowerUps_TheBabyCartTakesOneCrashInsteadOfTheRun()
+	{
+		Play.Game(360);
+		Take(Generation.powerUps[2]);
+		Play.Run("key A", "frames 30");
+		Assert.False(Movement.babyCart);
+		Assert.False((bool)Play.Field(Movement, "gameOver"));
+		Play.Run("frames 30");
+		Assert.True(Play.Runner.GetComponent<CharacterController>().velocity.z > 0);
+	}
+
+	[Fact]
+	public void BabyCartActivate_SpendsOneBoughtCartWhenNoneIsActive()
+	{
+		Play.Start("frames 60", "pref Upgrade5 2", "click FR_MainMenu.OnPlayClicked", "frames 30", "click GameMenu.BabyCartActivate", "click GameMenu.BabyCartActivate");
+		Assert.True(Movement.babyCart);
+		Assert.Equal(1, (int)Play.Field(Gui, "UsedUpgrade5Amount"));
+		Play.Run("frames 340", "key A", "frames 30", "key A", "frames 300");
+		Assert.Equal(1, Gui.scoreScreen.alpha);
+		Assert.Equal(1, PlayerPrefs.GetInt("Upgrade5"));
+	}
+
+	[Fact]
+	public void Crash_CloseUpThenTheScoreSavedAndSubmitted()
+	{
+		CrashIntoPillar();
+		Assert.True((bool)Play.Field(Movement, "gameOver"));
+		Play.Run("frames 80");
+		Transform camera = Camera.main.transform;
+		Assert.Equal(Play.Runner.position + new Vector3(0, 0.25f, -1.15f), camera.position);
+		Assert.Equal(1, Gui.scoreScreen.alpha);
+		int score = (int)GameMenu._score;
+		Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
+		Assert.Equal(Collision.playerCoins, PlayerPrefs.GetFloat("Coins"));
+		Assert.Equal(GameMenu._score.ToString("n0"), Gui.finalScore.text);
+		Assert.Equal(Collision.playerCoins.ToString(), Gui.finalCoins.text);
+		Assert.Contains("[play games] score " + score + " on YOUR_LEADERBOARD_ID", Play.Output);
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.ShowAd(2, 5)", Play.Output);
+	}
+
+	[Fact]
+	public void Crash_ScoreCountsDistanceCoinsAndToysAndOnlyABeatenHighScoreIsKept()
+	{
+		Play.Start("frames 60", "pref HighScore 999999", "pref Coins 7.0", "click FR_MainMenu.OnPlayClicked", "frames 360");
+		Take(Generation.toys[0]);
+		Play.Run("key A", "frames 110");
+		float expected = Play.Runner.position.z * 10 + Collision.playerCoins * 10 + 1000;
+		Assert.Equal(expected, GameMenu._score);
+		Assert.Equal(999999, PlayerPrefs.GetInt("HighScore"));
+		Assert.Equal(7 + Collision.playerCoins, PlayerPrefs.GetFloat("Coins"));
+		Assert.Equal("1", Gui.toys.text);
+		Assert.False((bool)Play.Field(Gui, "isHighScore"));
+	}
+
+	[Fact]
+	public void Life_YesContinuesTheRunAndNoEndsIt()
+	{
+		Play.Start("frames 60", "pref Upgrade6 1", "click FR_MainMenu.OnPlayClicked", "frames 370", "key A", "frames 110");
+		Assert.Equal(1, Gui.lifeScreen.alpha);
+		Assert.Equal(0, Gui.scoreScreen.alpha);
+		Play.Run("click GameMenu.YesLife");
+		Assert.Equal(0, Gui.lifeScreen.alpha);
+		Assert.True((float)Play.Field(Movement, "immunityFrames") > 50);
+		Assert.Equal(Play.Runner.position.z - 2.25f, Camera.main.transform.position.z, 3);
+		float z = Play.Runner.position.z;
+		Play.Run("frames 50");
+		Assert.True(Play.Runner.position.z > z + 5);
+		Play.Run("key A", "frames 300");
+		Assert.Equal(1, Gui.scoreScreen.alpha);
+		Assert.Equal(0, PlayerPrefs.GetInt("Upgrade6"));
+		Play.Start("frames 60", "pref Upgrade6 1", "click FR_MainMenu.OnPlayClicked", "frames 370", "key A", "frames 110", "click GameMenu.NoLife");
+		Assert.Equal(1, Gui.scoreScreen.alpha);
+		Assert.Equal(1, PlayerPrefs.GetInt("Upgrade6"));
+	}
+
+	[Fact]
+	public void AfterARun_HomeShowsABeatenHighScoreFirstAndTryAgainRunsAgain()
+	{
+		CrashIntoPillar();
+		Play.Run("frames 80", "click GameMenu.OnHome");
+		Assert.Equal(1, Gui.highScoreScreen.alpha);
+		Assert.Contains("[audio] HighScoreSFX", Play.Output);
+		Play.Run("frames 245");
+		Assert.NotNull(Gui);
+		Play.Run("frames 10");
+		Assert.NotNull(Menu);
+		Play.Run("pref HighScore 999999", "click FR_MainMenu.OnPlayClicked", "frames 370", "key A", "frames 110", "click GameMenu.TryAgain");
+		Assert.Equal(0f, Play.Runner.position.z, 1);
+		Play.Run("frames 370", "key A", "frames 110", "click GameMenu.OnHome");
+		Assert.NotNull(Menu);
+	}
+
+	[Fact]
+	public void Pause_StopsTimeShowsAnAdAndLeadsBackOrToTheMenu()
+	{
+		Play.Game(30);
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.ShowAd(2, 101)", Play.Run("click GameMenu.OnPause"));
+		Assert.Equal(0f, Time.timeScale);
+		float z = Play.Runner.position.z;
+		Play.Run("frames 20");
+		Assert.Equal(z, Play.Runner.position.z);
+		Assert.Equal(1, Gui.pauseScreen.alpha);
+		Play.Run("click GameMenu.OnResume", "frames 10");
+		Assert.True(Play.Runner.position.z > z);
+		Play.Run("click GameMenu.OnPause", "click GameMenu.OpenMenuConfirm");
+		Assert.Equal(1, Gui.menuConfirm.alpha);
+		Assert.Equal(0, Gui.pauseScreen.alpha);
+		Play.Run("click GameMenu.MenuCancel");
+		Assert.Equal(1, Gui.pauseScreen.alpha);
+		Play.Run("click GameMenu.OpenMenuConfirm", "click GameMenu.MenuConfirmed");
+		Assert.NotNull(Menu);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void Achievements_UnlockFromTheGamesCounters()
+	{
+		Play.Start("frames 60", "pref Upgrade6 4", "pref Coins 5000.0", "click FR_MainMenu.OnUpgradesClicked", "click FR_MainMenu.Upgrade6");
+		Assert.Contains("[play games] achievement YOUR_ACHIEVEMENT_ID_28 at 100", Play.Output);
+		Play.Run("click FR_MainMenu.OnPlayClicked", "frames 30");
+		for (int i = 0; i < 3; i++) Take(Generation.powerUps[4]);
+		Assert.Equal((int)Collision.playerCoins, GooglePlayManager.Instance.GameCoins);
+		Assert.InRange(GooglePlayManager.Instance.GameScore, (int)(Play.Runner.position.z * 10) - 10, (int)(Play.Runner.position.z * 10));
+		Take(Generation.powerUps[5]);
+		Play.Run("frames 1");
+		Assert.Contains("[play games] achievement YOUR_ACHIEVEMENT_ID_10 at 100", Play.Output);
+		Assert.Contains("[play games] achievement YOUR_ACHIEVEMENT_ID_25 at 100", Play.Output);
+	}
+
+	[Fact]
+	public void Camera_FollowsBehindAndEasesSideways()
+	{
+		Play.Game(30);
+		Transform camera = Camera.main.transform;
+		Assert.Equal(Play.Runner.position.z - 2.25f, camera.position.z, 3);
+		Assert.Equal(1.3f, camera.position.y, 3);
+		Play.Run("key D", "frames 12");
+		Assert.InRange(camera.position.x, 0.1f, 0.85f);
+		Play.Run("frames 60");
+		Assert.Equal(0.9f, camera.position.x, 2);
+		Take(Generation.powerUps[5]);
+		Play.Run("frames 100");
+		Assert.Equal(3f, camera.position.y, 2);
+	}
+
+	[Fact]
+	public void Decor_WaterFlowsCoinsSpinAndTheLogoRecolours()
+	{
+		Play.Start("frames 60");
+		var logo = Play.Find<GUITexture>();
+		Color first = logo.color;
+		Play.Run("frames 6");
+		Assert.NotEqual(first, logo.color);
+		Play.Run("click FR_MainMenu.OnPlayClicked", "frames 50");
+		Vector2 offset = Play.Find<Waves>().renderer.material.GetTextureOffset("_MainTex");
+		Assert.Equal(-0.5f, offset.y, 2);
+		Assert.Contains(UnityHost.Objects, o => o.activeInHierarchy && o.GetComponent<rotate>() != null && o.transform.rotation.w < 0.99f);
+	}
+
+	[Fact]
+	public void Banner_RequestsATopSmartBannerAndLogsItsEvents()
+	{
+		Play.Start("frames 1");
+		Assert.Contains("[ads] SmartBanner banner YOUR_AD_UNIT_ID at the Top: test device SIMULATOR", Play.Run("frames 60"));
+		Assert.Contains("HandleAdLoaded event received.", Play.Output);
+		Assert.NotNull(GoogleMobileAdsScript.bannerView);
+	}
+
+	[Fact]
+	public void Lifecycle_BackgroundResumeAndQuitReachTheSdk()
+	{
+		Play.Start("frames 60");
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnPause()", Play.Run("pause"));
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnResume()", Play.Run("resume"));
+		Session.End();
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnStop()\n[android] com.h.a.z.u.Facade4Unity.OnDestroy()", Play.Output);
+	}
 }
+
