@@ -29,7 +29,7 @@ public class GameTests
 			foreach (GameObject bar in UnityHost.Objects.Where(o => o.activeInHierarchy && o.name.EndsWith("Bar")))
 			{
 				float distance = bar.transform.position.z - 0.1f - (Play.Runner.position.z + 0.2f);
-				if (distance > 0.8f && distance < 1.8f) command = bar.name == "LowBar" ? "key Space" : "key S";
+				if (distance < 1.8f && distance > (bar.name == "LowBar" ? 0.8f : 0.25f)) command = bar.name == "LowBar" ? "key Space" : "key S";
 			}
 			Play.Run(command);
 		}

@@ -14,7 +14,7 @@ namespace com.h.a.z.u
 	{
 		static bool adDisabled, authorised;
 		static Dictionary<int, string> cloud = new Dictionary<int, string>();
-		static Dictionary<string, Hashtable> achievements = new Dictionary<string, Hashtable>();
+		static Dictionary<string, Dictionary<string, object>> achievements = new Dictionary<string, Dictionary<string, object>>();
 
 		static void Send(string method, string data) { UnityPlayer.UnitySendMessage("FacadeListener", method, data); }
 		static Hashtable Conf { get { return (Hashtable)MiniJSON.jsonDecode(GetConfData()); } }
@@ -68,9 +68,9 @@ namespace com.h.a.z.u
 		}
 
 		// States as Google Play Games numbers them: 0 unlocked, 1 revealed, 2 hidden.
-		static Hashtable Achievement(string id)
+		static Dictionary<string, object> Achievement(string id)
 		{
-			if (!achievements.ContainsKey(id)) achievements[id] = new Hashtable { { "id", id }, { "state", 2 }, { "curSteps", 0 } };
+			if (!achievements.ContainsKey(id)) achievements[id] = new Dictionary<string, object> { { "id", id }, { "state", 2 }, { "curSteps", 0 } };
 			return achievements[id];
 		}
 
@@ -78,13 +78,13 @@ namespace com.h.a.z.u
 
 		public static void RevealAchievement(string achievementId)
 		{
-			Hashtable a = Achievement(achievementId);
+			Dictionary<string, object> a = Achievement(achievementId);
 			a["state"] = Math.Min((int)a["state"], 1);
 		}
 
 		public static void IncrementAchievement(string achievementId, int numSteps)
 		{
-			Hashtable a = Achievement(achievementId);
+			Dictionary<string, object> a = Achievement(achievementId);
 			a["curSteps"] = (int)a["curSteps"] + numSteps;
 		}
 
