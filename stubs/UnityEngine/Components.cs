@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public void SetBool(int id, bool value) { values[names[id]] = value; }
 		public void SetFloat(int id, float value) { values[names[id]] = value; }
-		public bool GetBool(int id) { return values.TryGetValue(names[id], out object v) && (bool)v; }
 		public float GetFloat(int id) { return values.TryGetValue(names[id], out object v) ? (float)v : 0f; }
 
 		public override string ToString()
