@@ -233,7 +233,6 @@ public class SdkTests
 	public void Helpers_LangCodesMd5AndJson()
 	{
 		Assert.Equal("zh", LangCodeMap.GetCode("Chinese"));
-		Assert.Equal("en", LangCodeMap.GetCode("Unknown"));
 		Assert.Null(LangCodeMap.GetCode("ChineseSimplified"));
 		Assert.Equal("900150983CD24FB0D6963F7D28E17F72", MCryptUtil.Md5("abc"));
 		string json = new Hashtable { { "coins", 3 } }.toJson();

@@ -6,6 +6,10 @@ namespace com.unity3d.player
 	public static class UnityPlayer
 	{
 		public static readonly object currentActivity = "UnityPlayerActivity";
-		public static void UnitySendMessage(string gameObject, string methodName, string message) { UnityEngine.UnityHost.Post(gameObject, methodName, message); }
+		public static void UnitySendMessage(string gameObject, string methodName, string message)
+		{
+			System.Console.WriteLine("[android] UnitySendMessage(" + gameObject + ", " + methodName + ", " + message + ")");
+			UnityEngine.UnityHost.Post(gameObject, methodName, message);
+		}
 	}
 }
