@@ -27,7 +27,7 @@ namespace com.h.a.z.u
 		}
 
 		public static int GetAppId(int unused) { return Convert.ToInt32(Conf["appid"]); }
-		public static string GetProperty(string key) { return Convert.ToString(Conf[key], CultureInfo.InvariantCulture); }
+		public static string GetProperty(string key) { return Conf[key] == null ? null : Convert.ToString(Conf[key], CultureInfo.InvariantCulture); }
 		public static bool IsHasMoreGame() { return Convert.ToInt32(Conf["more"]) == 1; }
 		public static string GetMoreUrl() { return (string)Conf["moreurl"]; }
 		public static void SetAdEnabled(bool value) { adDisabled = !value; }
