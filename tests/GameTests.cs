@@ -255,7 +255,7 @@ public class GameTests
 		float speedAt55 = 0;
 		while (Time.timeSinceLevelLoad < 105)
 		{
-			Autopilot(Time.timeSinceLevelLoad + 1);
+			Autopilot(Time.timeSinceLevelLoad + 0.01f);
 			Assert.False((bool)Play.Field(Movement, "gameOver"));
 			var alive = UnityHost.Objects.Where(o => o.activeInHierarchy && o.name.Contains("Pipe") && o.transform.parent == null).ToList();
 			mostPipes = System.Math.Max(mostPipes, alive.Count);
@@ -268,7 +268,7 @@ public class GameTests
 		Assert.True(Play.Runner.position.z > 600);
 		float[] times = pickups.Values.OrderBy(t => t).ToArray();
 		Assert.True(times.Length >= 4);
-		for (int i = 1; i < times.Length; i++) Assert.True(times[i] - times[i - 1] >= 14.9f);
+		for (int i = 1; i < times.Length; i++) Assert.True(times[i] - times[i - 1] >= 14.99f);
 		Assert.Equal(0.16f, speedAt55, 3);
 		Assert.Equal(0.21f, Play.Runner.GetComponent<Animator>().GetFloat(Animator.StringToHash("Speed")), 3);
 	}

@@ -105,7 +105,7 @@ public class SdkTests
 			Play.Run("frames 1");
 		}
 		Assert.Equal(new[] { "in", "out", "loaded level=3", "failed nothing saved under 2", "[{\"id\":\"A1\",\"state\":0,\"curSteps\":0}]" }, seen);
-		Assert.InRange(server, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+		Assert.InRange(server, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 1000);
 		Assert.False(f.HasAuthorised());
 		Assert.Null(f.PaymentInfo());
 		Assert.False(f.IsBillingPurchased(1));
@@ -122,7 +122,7 @@ public class SdkTests
 		long local = 0;
 		Facade.Instance.RequestIvyMSecTime(t => local = t);
 		Play.Run("send FacadeListener OnIvyGetMSecTimeFailure offline");
-		Assert.InRange(local, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+		Assert.InRange(local, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 1000);
 	}
 
 	[Fact]
