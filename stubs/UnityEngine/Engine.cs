@@ -259,7 +259,7 @@ namespace UnityEngine
 		// Clones the whole hierarchy as Unity's serialization does: each component is made anew and
 		// its serialized fields copied, arrays as new arrays, references into the original hierarchy
 		// pointing into the clone.
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion rotation)
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -268,8 +268,8 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
-			clone.transform.position = position ?? source.transform.position;
-			clone.transform.rotation = position.HasValue ? rotation : source.transform.rotation;
+			clone.transform.position = position;
+			clone.transform.rotation = rotation;
 			deferred.AddRange(map.Values.OfType<Component>());
 			deferDepth--;
 			Flush();

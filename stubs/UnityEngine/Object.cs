@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { Engine.Destroy(o); }
 		public static void DontDestroyOnLoad(Object o) { Engine.Keep(o); }
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
 		public static Object FindObjectOfType(Type type) { return Engine.FindComponent(type); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -36,8 +35,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
 		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -77,7 +74,6 @@ namespace UnityEngine
 		}
 
 		public bool CompareTag(string tag) { return this.tag == tag; }
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value); }
 		public static GameObject Find(string name) { return Engine.objects.Find(o => o.name == name && o.activeInHierarchy); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.objects.Find(o => o.tag == tag && o.activeInHierarchy); }
 	}

@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get { return Engine.time - Engine.levelLoadTime; } }
 	}
 
-	public enum KeyCode { None, Space, A, D, S, Escape, Home }
+	public enum KeyCode { Space, A, D, S, Escape, Home }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
