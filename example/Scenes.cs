@@ -73,6 +73,11 @@ public static class Scenes
 		foreach (Transform t in parts) t.gameObject.SetActive(false);
 	}
 
+	static void HideNotches(UpgradeMenu upgrades)
+	{
+		foreach (Transform[] notches in new[] { upgrades.Upgrade1Notch, upgrades.Upgrade2Notch, upgrades.Upgrade3Notch, upgrades.Upgrade4Notch }) Hide(notches);
+	}
+
 	static void Splash()
 	{
 		new GameObject("GooglePlayManager").AddComponent<GooglePlayManager>();
@@ -103,10 +108,7 @@ public static class Scenes
 		Fill(upgrades);
 		menu.buttonPanel_1.alpha = menu.buttonPanel_2.alpha = 1;
 		Hide(menu.characters, menu.characterNameTransform, menu.CharacterBuy.transform, menu.CharacterSelect.transform);
-		Hide(upgrades.Upgrade1Notch);
-		Hide(upgrades.Upgrade2Notch);
-		Hide(upgrades.Upgrade3Notch);
-		Hide(upgrades.Upgrade4Notch);
+		HideNotches(upgrades);
 		new GameObject("Banner").AddComponent<GoogleMobileAdsScript>();
 		GameObject logo = Make("Logo");
 		logo.AddComponent<GUITexture>();
@@ -168,10 +170,7 @@ public static class Scenes
 		Fill(upgrades);
 		menu.gameScreen.alpha = menu.gameScore.alpha = 1;
 		Hide(menu.babyCartFlash, menu.heartFills[1], menu.heartFills[2]);
-		Hide(upgrades.Upgrade1Notch);
-		Hide(upgrades.Upgrade2Notch);
-		Hide(upgrades.Upgrade3Notch);
-		Hide(upgrades.Upgrade4Notch);
+		HideNotches(upgrades);
 
 		Make("EndPoint", Make("Master_Pipe_01").transform, 0, 0, 10).tag = "EndPoint";
 
