@@ -276,12 +276,12 @@ public class GameTests
 	[Fact]
 	public void Run_PipeWeightsFollowPipeTiming()
 	{
-		Play.Game(1);
+		Play.Start("frames 60", "frames 3000", "click FR_MainMenu.OnPlayClicked", "frames 1");
 		float[] at = { 10, 30, 50, 70, 90, 110, 130, 150 };
 		float[][] weights = { new float[] { 100, 0, 0 }, new float[] { 50, 50, 0 }, new float[] { 0, 100, 0 }, new float[] { 0, 50, 50 }, new float[] { 0, 0, 100 }, new float[] { 0, 35, 65 }, new float[] { 15, 35, 50 }, new float[] { 15, 35, 50 } };
 		for (int i = 0; i < at.Length; i++)
 		{
-			Time.timeScale = (at[i] - Time.time) / 0.02f;
+			Time.timeScale = (at[i] - Time.timeSinceLevelLoad) / 0.02f;
 			Play.Run("frames 1");
 			Time.timeScale = 1;
 			var w = (Vector3)Play.Call(Generation, "GetPipeWeights");

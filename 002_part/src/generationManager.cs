@@ -147,7 +147,7 @@ public class generationManager : MonoBehaviour
 		// Loop through the pipeTiming array to get the weights corresponding to the player's progess through the game
 		foreach (float t in pipeTiming) 
 		{
-			if (Mathf.Clamp (Time.time, 0f, pipeTiming [pipeTiming.Length - 1]) <= t) 
+			if (Mathf.Clamp (Time.timeSinceLevelLoad, 0f, pipeTiming [pipeTiming.Length - 1]) <= t) 
 			{
 				level = counter;
 				break;
