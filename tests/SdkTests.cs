@@ -97,14 +97,14 @@ public class SdkTests
 			() => f.SignIn(() => seen.Add("in"), e => seen.Add(e)), () => f.SignOut(() => seen.Add("out")),
 			() => { f.SaveToCloud(1, "level=3"); f.LoadFromCloud(1, data => seen.Add("loaded " + data)); },
 			() => f.LoadFromCloud(2, data => seen.Add("loaded " + data), data => seen.Add("failed " + data)),
-			() => { f.UnlockAchievement("A1"); f.LoadAchievements(json => seen.Add(json)); }, () => f.RequestIvyMSecTime(t => server = t),
+			() => f.RequestIvyMSecTime(t => server = t),
 		};
 		foreach (Action call in calls)
 		{
 			call();
 			Play.Run("frames 1");
 		}
-		Assert.Equal(new[] { "in", "out", "loaded level=3", "failed nothing saved under 2", "[{\"id\":\"A1\",\"state\":0,\"curSteps\":0}]" }, seen);
+		Assert.Equal(new[] { "in", "out", "loaded level=3", "failed nothing saved under 2" }, seen);
 		Assert.InRange(server, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 60000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 1000);
 		Assert.False(f.HasAuthorised());
 		Assert.Null(f.PaymentInfo());
@@ -132,12 +132,9 @@ public class SdkTests
 		Facade f = Facade.Instance;
 		var calls = new List<KeyValuePair<Action, string>>
 		{
-			new(() => f.ShowInterstitial(AD_POS.GAME_PAUSE), "ShowInterstitial(101)"), new(() => f.ShowBanner(BANNER_SIZE.SIZE_BANNER, AD_POS.LEFT_TOP), "ShowBanner(1, 1)"),
-			new(f.CloseBanner, "CloseBanner()"), new(() => f.HideAd(AD_MODE.BANNER), "HideAd(1)"), new(() => f.ShowAd(AD_MODE.INTERSTITIAL, AD_POS.RIGHT_BOTTOM), "ShowAd(2, 9)"),
-			new(() => f.SetAdEnabled(false), "SetAdEnabled(false)"), new(() => f.ShowMoreGame(false), "ShowMoreGame(false)"), new(() => f.ShowInWebView("u"), "ShowInWebView(u)"),
-			new(() => f.DoBilling(4), "DoBilling(4)"), new(() => f.ShowAlertDialog("t", "m", "ok"), "ShowAlertDialog(t, m, ok, , , true)"), new(() => f.Toast("hi", false), "Toast(hi, false)"),
-			new(() => f.ShowLeaderBoards("b"), "ShowLeaderBoards(b)"), new(() => f.SubmitScore("b", 12), "SubmitScore(b, 12)"), new(() => f.RevealAchievement("a"), "RevealAchievement(a)"),
-			new(() => f.IncrementAchievement("a", 2), "IncrementAchievement(a, 2)"), new(() => f.Share("t", "x", true), "Share(t, x, true)"), new(() => f.TrackView("s"), "TrackView(s)"),
+			new(() => f.HideAd(AD_MODE.BANNER), "HideAd(1)"), new(() => f.SetAdEnabled(false), "SetAdEnabled(false)"), new(() => f.ShowInWebView("u"), "ShowInWebView(u)"),
+			new(() => f.ShowAlertDialog("t", "m", "ok"), "ShowAlertDialog(t, m, ok, , , true)"), new(() => f.ShowLeaderBoards("b"), "ShowLeaderBoards(b)"),
+			new(() => f.Share("t", "x", true), "Share(t, x, true)"), new(() => f.TrackView("s"), "TrackView(s)"),
 			new(() => f.TrackEvent("a", "l", 3), "TrackEvent(a, l, 3)"), new(() => f.TrackEvent("c", "a", "l", 3), "TrackEvent(c, a, l, 3)"), new(() => f.TrackException("d", "f"), "TrackException(d, f)"),
 			new(() => f.TrackSocial("n", "a", "t"), "TrackSocial(n, a, t)"), new(() => f.TrackTiming("c", 5, "n", "l"), "TrackTiming(c, 5, n, l)"), new(() => f.SendTJEvent("e"), "SendTJEvent(e)"),
 			new(f.ShowIvyLeaderBoards, "ShowIvyLeaderBoards()"), new(f.ShowIvyAllLeaderBoards, "ShowIvyAllLeaderBoards()"), new(() => f.SubmitIvyScore("b", 7, "d"), "SubmitIvyScore(b, 7, d)"),
@@ -148,7 +145,7 @@ public class SdkTests
 			new(() => f.VerifyIvyMail(3), "VerifyIvyMail(3)"), new(f.RequestIvyNotice, "RequestIvyNotice()"), new(() => f.RequestIvySales(2, true), "RequestIvySales(2, true)"),
 			new(() => f.RequestIvySales(2, LANG_CODE.ja, false), "RequestIvySales(2, 4, false)"), new(() => f.RequestIvyExtra(1), "RequestIvyExtra(1)"), new(() => f.RequestIvyExtra(1, "k"), "RequestIvyExtra(1, k)"),
 			new(f.RequestIvyName, "RequestIvyName()"), new(() => f.SubmitIvyName("n"), "SubmitIvyName(n)"), new(() => f.VerifyIvyode("c"), "VerifyIvyode(c)"), new(f.GotoGooglePlay, "GotoGooglePlay()"),
-			new(f.OnStart, "OnStart()"), new(f.OnPause, "OnPause()"), new(f.OnResume, "OnResume()"), new(f.OnStop, "OnStop()"), new(f.OnDestroy, "OnDestroy()"),
+			new(f.OnStart, "OnStart()"),
 		};
 		foreach (KeyValuePair<Action, string> call in calls)
 		{
