@@ -604,6 +604,8 @@ public class GameTests
 		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnResume()", Play.Run("resume"));
 		Session.End();
 		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnStop()\n[android] com.h.a.z.u.Facade4Unity.OnDestroy()", Play.Output);
+		Play.Start(() => Object.DontDestroyOnLoad(new GameObject("FacadeListener").AddComponent<FacadeListener>().gameObject), "frames 60");
+		Assert.Contains("[android] com.h.a.z.u.Facade4Unity.OnPause()", Play.Run("pause"));
 	}
 }
 

@@ -14,7 +14,10 @@ public static class Play
 	static StringWriter output;
 
 	/// <summary>A new start: the engine, the stand-ins and the game's statics forgotten, scene 0 loaded.</summary>
-	public static void Start(params string[] lines)
+	public static void Start(params string[] lines) { Start((Action)null, lines); }
+
+	/// <summary>A new start where before makes its objects once the engine is new, before scene 0 loads.</summary>
+	public static void Start(Action before, params string[] lines)
 	{
 		UnityHost.Reset();
 		foreach (Type t in typeof(Facade).Assembly.GetTypes())
@@ -23,6 +26,7 @@ public static class Play
 					if (!f.IsLiteral && !f.IsInitOnly && f.FieldType != typeof(System.Collections.Generic.Dictionary<string, string>))
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 		Console.SetOut(output = new StringWriter());
+		if (before != null) before();
 		Session.Start();
 		Run(lines);
 	}

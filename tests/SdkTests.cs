@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -200,6 +201,13 @@ public class SdkTests
 		NibiruListener.OnLeftStickChangedEvent += (player, x, y) => seen.Add(player + " stick " + x + " " + y);
 		Play.Run("send NibiruListener onCombKeyEventStart 1:dash", "send NibiruListener onControllerKeyDown 2:99", "send NibiruListener onLeftStickChanged 1:0.5:-1", "send NibiruListener onControllerKeyUp");
 		Assert.Equal(new[] { "1 dash", "2 down 99", "1 stick 0.5 -1" }, seen);
+		var sticks = new List<float>();
+		NibiruListener.OnLeftStickChangedEvent += (player, x, y) => sticks.AddRange(new[] { x, y });
+		NibiruListener.OnRightStickChangedEvent += (player, x, y) => sticks.AddRange(new[] { x, y });
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Play.Run("send NibiruListener onLeftStickChanged 2:0.5:-1", "send NibiruListener onRightStickChanged 2:0.25:-0.75"); }
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+		Assert.Equal(new[] { 0.5f, -1f, 0.25f, -0.75f }, sticks);
 	}
 
 	[Fact]

@@ -276,8 +276,12 @@ public sealed class Facade {
 	public void LoadAchievements(Action<string> onComplete=null) {
 		if (_class != null) {
                         if (onComplete!=null) {
-                                FacadeListener.OnLoadAchievementsCompleteEvent -= onComplete;
-                                FacadeListener.OnLoadAchievementsCompleteEvent += onComplete;
+                                Action<string> onResult = null;
+                                onResult = delegate(string json) {
+                                        FacadeListener.OnLoadAchievementsCompleteEvent -= onResult;
+                                        onComplete(json);
+                                };
+                                FacadeListener.OnLoadAchievementsCompleteEvent += onResult;
                         }
                         _class.CallStatic ("LoadAchievements");
                 }

@@ -44,8 +44,7 @@ public class FacadeListener : MonoBehaviour
 
 	/// <summary>
 	/// Reuses a FacadeListener already in the scene, or else creates one on a new GameObject kept
-	/// across scene loads. Facade is assigned before AddComponent because AddComponent runs Awake
-	/// at once, and Awake calls Facade.OnStart.
+	/// across scene loads.
 	/// </summary>
 	public static FacadeListener Instance {
 		get {
@@ -63,8 +62,8 @@ public class FacadeListener : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Assigned only on the creation path of Instance; every lifecycle callback below calls through
-	/// it.
+	/// Assigned in Awake, which every listener runs, whether Instance creates it or finds it; every
+	/// lifecycle callback below calls through it.
 	/// </summary>
 	private static Facade Facade;
 
@@ -113,12 +112,9 @@ public class FacadeListener : MonoBehaviour
 		Facade.OnDestroy ();
 	}
 	
-	/// <summary>
-	/// Runs inside AddComponent when Instance creates the object, so Facade is already set on that
-	/// path.
-	/// </summary>
 	void Awake ()
 	{
+		Facade = global::Facade.Instance;
 		Facade.OnStart ();
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class NibiruListener : MonoBehaviour {
     static  NibiruListener _instance;
@@ -80,7 +81,7 @@ public class NibiruListener : MonoBehaviour {
             return;
         var nums = data.Split (new char[]{ ':' });
         if (OnLeftStickChangedEvent != null)
-            OnLeftStickChangedEvent.Invoke (int.Parse(nums[0]), float.Parse(nums[1]), float.Parse(nums[2]));
+            OnLeftStickChangedEvent.Invoke (int.Parse(nums[0]), float.Parse(nums[1], CultureInfo.InvariantCulture), float.Parse(nums[2], CultureInfo.InvariantCulture));
     }
 
     void onRightStickChanged(string data){
@@ -88,7 +89,7 @@ public class NibiruListener : MonoBehaviour {
             return;
         var nums = data.Split (new char[]{ ':' });
         if (OnRightStickChangedEvent != null)
-            OnRightStickChangedEvent.Invoke (int.Parse(nums[0]), float.Parse(nums[1]), float.Parse(nums[2]));
+            OnRightStickChangedEvent.Invoke (int.Parse(nums[0]), float.Parse(nums[1], CultureInfo.InvariantCulture), float.Parse(nums[2], CultureInfo.InvariantCulture));
     }
 
     #endregion
