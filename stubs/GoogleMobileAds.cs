@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads plug-in (an ad service): a banner prints its request and
-// reports that it loaded; nothing is shown.
+// Stand-in for the Google Mobile Ads plug-in (an ad service): a banner prints its request,
+// reports that it loaded and prints its destruction; nothing is shown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,5 +71,7 @@ namespace GoogleMobileAds.Api
 			Debug.Log("[ads] " + size + " banner " + adUnitId + " at the " + position + ": " + request);
 			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
 		}
+
+		public void Destroy() { Debug.Log("[ads] " + size + " banner " + adUnitId + " destroyed"); }
 	}
 }

@@ -139,6 +139,8 @@ public class GameTests
 		Play.Run("click FR_MainMenu.OnUpgradesClose");
 		Assert.Equal(0, Menu.upgradesPanel.alpha);
 		Assert.Equal(1, Menu.buttonPanel_1.alpha);
+		Play.Run("click FR_MainMenu.OnPlayerClicked", "click FR_MainMenu.OnUpgradesClicked", "click FR_MainMenu.OnUpgradesClose");
+		Assert.True(Menu.characterNameTransform.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -169,8 +169,8 @@ public class FR_MainMenu : MonoBehaviour
 	{
 		fadePanelOut(creditsPanel);
 		fadePanelIn(settingsPanel);
-		fadePanelIn(buttonPanel_1);
-		fadePanelIn(buttonPanel_2);
+		fadePanelOut(buttonPanel_1);
+		fadePanelOut(buttonPanel_2);
 	}
 
 	public void OnTwitterClicked()
@@ -556,7 +556,7 @@ public class FR_MainMenu : MonoBehaviour
 
 	public IEnumerator SlideCharacters(float from,float to,float time)
 	{
-		while(characters.position.x != to)
+		while(characters.position != new Vector3(to,characters.position.y,characters.position.z))
 		{
 			isInTransition = true;
 			characters.position = new Vector3(Mathf.Lerp(from,to,(Time.time -time) *4.0f),characters.position.y,characters.position.z);
@@ -607,6 +607,7 @@ public class FR_MainMenu : MonoBehaviour
 		fadePanelIn(characterSelection);
 		fadePanelIn(buttonPanel_1);
 		fadePanelIn(buttonPanel_2);
+		characterNameTransform.gameObject.SetActive(true);
 		fadePanelIn(characterNameSubPanels[characterNum]);
 		UpdateArrows();
 		characters.gameObject.SetActive(true);

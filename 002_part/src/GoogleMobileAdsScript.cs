@@ -17,7 +17,8 @@ public class GoogleMobileAdsScript : MonoBehaviour {
 	{
 		string adUnitId = "YOUR_AD_UNIT_ID";
 
-		// Create a smart banner at the top of the screen.
+		// Create a smart banner at the top of the screen, in place of the one an earlier load made.
+		if (bannerView != null) bannerView.Destroy();
 		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
 		// Register for ad events.
 		bannerView.AdLoaded += HandleAdLoaded;

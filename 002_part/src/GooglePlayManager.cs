@@ -41,7 +41,10 @@ public class GooglePlayManager : MonoBehaviour
         }
 
         else if (this != _instance)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         ActivateGooglePlayGames();
         Authenticate();

@@ -51,5 +51,6 @@ public class Waves : MonoBehaviour
 
         // Equation of sin function  
         upMotion = new Vector3(0, Mathf.Sin(Time.time) * upintensity * speed, 0);
+        transform.position = orginalPos + upMotion;
     }
 }

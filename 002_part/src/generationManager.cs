@@ -243,7 +243,7 @@ public class generationManager : MonoBehaviour
 		for (int i = 0; i < tempInt; i++) 
 		{
 			Transform tempCoin = (Transform)coinPaths [0];
-			Destroy (tempCoin.gameObject);
+			if (tempCoin != null) Destroy (tempCoin.gameObject);
 			coinPaths.RemoveAt (0);
 		}
 	}

@@ -27,12 +27,10 @@ public class levelManager : MonoBehaviour
 
 	IEnumerator SpawnCoins () 
 	{
-		System.Random r = new System.Random ();
-
 		while (amtToSpawn != 0) 
 		{
 			//Pick random value
-			int num1 = r.Next (0, paths.Count);
+			int num1 = UnityEngine.Random.Range (0, paths.Count);
 			
 			//Assign value to t
 			Transform t = (Transform)paths [num1];

@@ -438,7 +438,7 @@ public class playerMovement : MonoBehaviour
 						angle = 90f;
 						currentState = PlayerState.Jumping;
 					} 
-					else if (angle > 135f && angle < 220f) 
+					else if (angle > 135f && angle < 225f) 
 					{
 							angle = 180f;
 							currentState = PlayerState.SteppingLeft;
@@ -466,6 +466,7 @@ public class playerMovement : MonoBehaviour
 		GooglePlayManager.Instance.babyCart = (int)babyCartAmt;
 		anim.SetBool (hash.babyCart, true);
 		babyCartTransform.gameObject.SetActive (true);
+		CancelInvoke ("RemoveBabyCart");
 		Invoke ("RemoveBabyCart", time);
 	}
 
@@ -492,6 +493,7 @@ public class playerMovement : MonoBehaviour
 		flyingDiskTransform.gameObject.SetActive (true);
 		controller.center = new Vector3 (controller.center.x, controllerCenter / 3f, controller.center.z);
 		scene.FlyingDiskActive (flyingDiskHeight);
+		CancelInvoke ("RemoveFlyingDisk");
 		Invoke ("RemoveFlyingDisk", time);
 	}
 
