@@ -204,9 +204,10 @@ public class SdkTests
 		var sticks = new List<float>();
 		NibiruListener.OnLeftStickChangedEvent += (player, x, y) => sticks.AddRange(new[] { x, y });
 		NibiruListener.OnRightStickChangedEvent += (player, x, y) => sticks.AddRange(new[] { x, y });
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try { Play.Run("send NibiruListener onLeftStickChanged 2:0.5:-1", "send NibiruListener onRightStickChanged 2:0.25:-0.75"); }
-		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal(new[] { 0.5f, -1f, 0.25f, -0.75f }, sticks);
 	}
 
