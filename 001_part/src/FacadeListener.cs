@@ -73,16 +73,16 @@ public class FacadeListener : MonoBehaviour
 	/// logged. For example, "12" gives 12, while "abc" or null gives 0. Callers therefore cannot
 	/// tell a real 0 from bad input.
 	/// </summary>
-	private static int pauseInt (string data)
+	private static int parseInt (string data)
 	{
-		int updateGold = 0;
+		int value = 0;
 		try {
-			updateGold = int.Parse (data);
+			value = int.Parse (data);
 		} catch (Exception e) {
-			updateGold = 0;
+			value = 0;
 			Debug.Log (e.Message);
 		}
-		return updateGold;
+		return value;
 	}
 
 	/// <summary>
@@ -142,13 +142,13 @@ public class FacadeListener : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Parses the amount with pauseInt, so a non-numeric payload arrives as 0 rather than throwing.
+	/// Parses the amount with parseInt, so a non-numeric payload arrives as 0 rather than throwing.
 	/// The event is raised only when it has at least one subscriber; otherwise the miss is logged.
 	/// </summary>
 	void GetFreeGoldSuccess(string data)
 	{
 		Debug.Log ("GetFreeGoldSuccess + " + data);
-		int updateGold = pauseInt (data);
+		int updateGold = parseInt (data);
 		if (GetFreeGoldSuccessEvent != null && GetFreeGoldSuccessEvent.GetInvocationList ().Length > 0) {
 			GetFreeGoldSuccessEvent (updateGold);
 		} else {
@@ -556,27 +556,27 @@ public class FacadeListener : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sales payment messages carry a single integer, not the "int:text" pair, and pauseInt turns
+	/// Sales payment messages carry a single integer, not the "int:text" pair, and parseInt turns
 	/// unparsable text into 0.
 	/// </summary>
 	void OnIvySalesPaymentTimeout (string data)
 	{
-		OnIvySalesPaymentTimesOutEvent (pauseInt (data));
+		OnIvySalesPaymentTimesOutEvent (parseInt (data));
 	}
 	
 	void OnIvySalesPaymentSuccess (string data)
 	{
-		OnIvySalesPaymentSuccessEvent (pauseInt (data));
+		OnIvySalesPaymentSuccessEvent (parseInt (data));
 	}
 	
 	void OnIvySalesPaymentFailure (string data)
 	{
-		OnIvySalesPaymentFailureEvent (pauseInt (data));
+		OnIvySalesPaymentFailureEvent (parseInt (data));
 	}
 	
 	void OnIvySalesPaymentCancel (string data)
 	{
-		OnIvySalesPaymentCancelEvent (pauseInt (data));
+		OnIvySalesPaymentCancelEvent (parseInt (data));
 	}
 
 	void OnIvySubmitNameSuccess (string data)

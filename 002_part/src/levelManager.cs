@@ -30,16 +30,16 @@ public class levelManager : MonoBehaviour
 		while (amtToSpawn != 0) 
 		{
 			//Pick random value
-			int num1 = UnityEngine.Random.Range (0, paths.Count);
+			int index = UnityEngine.Random.Range (0, paths.Count);
 			
 			//Assign value to t
-			Transform t = (Transform)paths [num1];
+			Transform t = (Transform)paths [index];
 			
 			//Set t to active
 			t.gameObject.SetActive (true);
 			
-			//Remove the transform at "num" from the list.
-			paths.RemoveAt (num1);
+			//Remove the transform at "index" from the list.
+			paths.RemoveAt (index);
 
 			//Decrement amount 
 			amtToSpawn -= 1;
