@@ -8,9 +8,6 @@ using UnityEngine;
 [Serializable]
 public class IvyAchievement
 {
-	public IvyAchievement() {
-	}
-	
 	public string id { get; set; }
 
 	public string desc { get; set; }

@@ -10,12 +10,6 @@ using UnityEngine;
 
 public class IvyConf
 {
-
-    public IvyConf()
-    {
-        
-    }
-
     static Hashtable conf = null;
 
     /// <summary>

@@ -6,9 +6,6 @@ public class Demo : MonoBehaviour
 {
 
     private static Action<string> dy;
-    public Demo()
-    {
-    }
 
 
 
@@ -80,14 +77,14 @@ public class Demo : MonoBehaviour
                 Facade.Instance.Toast(Facade.Instance.GetUniqueIdentifier(), true);
                 break;
             case 10:
-                FacadeListener.OnPaymentSuccessEvent -= new Action<int, string>(OnPaymentSuccess); //prevent duplicate subscription
-                FacadeListener.OnPaymentSuccessEvent += new Action<int, string>(OnPaymentSuccess);
-                FacadeListener.OnPaymentCancelEvent -= new Action<int, string>(OnPaymentCancel); //prevent duplicate subscription
-                FacadeListener.OnPaymentCancelEvent += new Action<int, string>(OnPaymentCancel);
-                FacadeListener.OnPaymentFailureEvent -= new Action<int, string>(OnPaymentFailure); //prevent duplicate subscription
-                FacadeListener.OnPaymentFailureEvent += new Action<int, string>(OnPaymentFailure);
-                FacadeListener.OnPaymentTimesOutEvent -= new Action<int, string>(OnPaymentTimesout); //prevent duplicate subscription
-                FacadeListener.OnPaymentTimesOutEvent += new Action<int, string>(OnPaymentTimesout);
+                FacadeListener.OnPaymentSuccessEvent -= OnPaymentSuccess; //prevent duplicate subscription
+                FacadeListener.OnPaymentSuccessEvent += OnPaymentSuccess;
+                FacadeListener.OnPaymentCancelEvent -= OnPaymentCancel; //prevent duplicate subscription
+                FacadeListener.OnPaymentCancelEvent += OnPaymentCancel;
+                FacadeListener.OnPaymentFailureEvent -= OnPaymentFailure; //prevent duplicate subscription
+                FacadeListener.OnPaymentFailureEvent += OnPaymentFailure;
+                FacadeListener.OnPaymentTimesOutEvent -= OnPaymentTimesout; //prevent duplicate subscription
+                FacadeListener.OnPaymentTimesOutEvent += OnPaymentTimesout;
                 Facade.Instance.DoBilling(0);
                 break;
             case 11:
@@ -128,8 +125,8 @@ public class Demo : MonoBehaviour
                 Facade.Instance.ShowFreeCoin();
                 break;
             case 21:
-                FacadeListener.GetFreeGoldSuccessEvent -= new Action<int>(GetFreeCoin);
-                FacadeListener.GetFreeGoldSuccessEvent += new Action<int>(GetFreeCoin);
+                FacadeListener.GetFreeGoldSuccessEvent -= GetFreeCoin;
+                FacadeListener.GetFreeGoldSuccessEvent += GetFreeCoin;
                 Facade.Instance.OnResume(); //force process to check free เงิน
                 break;
             case 22:

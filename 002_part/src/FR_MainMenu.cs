@@ -245,7 +245,7 @@ public class FR_MainMenu : MonoBehaviour
 		fadePanelOut (characterNameSubPanels [characterNum]);
 		characterNum--;
 		fadePanelIn (characterNameSubPanels [characterNum]);
-		StartCoroutine(SlideCharacters((float)characters.position.x, characters.position.x + 2.5f, Time.time));
+		StartCoroutine(SlideCharacters(characters.position.x, characters.position.x + 2.5f, Time.time));
 		UpdateArrows ();
 		CheckCharacterUnlocked ();
 	}
@@ -259,7 +259,7 @@ public class FR_MainMenu : MonoBehaviour
 		fadePanelOut (characterNameSubPanels [characterNum]);
 		characterNum++;
 		fadePanelIn (characterNameSubPanels [characterNum]);
-		StartCoroutine(SlideCharacters((float)characters.position.x, characters.position.x - 2.5f, Time.time));
+		StartCoroutine(SlideCharacters(characters.position.x, characters.position.x - 2.5f, Time.time));
 		UpdateArrows ();
 		CheckCharacterUnlocked ();
 	}
@@ -682,8 +682,7 @@ public class FR_MainMenu : MonoBehaviour
 			
 			if (UnityEngine.Input.GetKeyDown (KeyCode.Escape) || UnityEngine.Input.GetKeyDown (KeyCode.Home)) 
 			{
-				MAINMENU_STATES state = currentState;
-				switch (state)
+				switch (currentState)
 				{
 				case MAINMENU_STATES.MAINMENU_BASE:
 					showQuitConfirmation ();

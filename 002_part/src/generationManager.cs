@@ -92,8 +92,7 @@ public class generationManager : MonoBehaviour
 			
 			Transform pipePrefab =  GetPipe (pipeDifficulty);
 
-			Vector3 objectPosition = lastEndPoint;
-			Transform newPipe = Instantiate (pipePrefab, new Vector3 (0f, 0f, objectPosition.z), pipePrefab.rotation) as Transform;
+			Transform newPipe = Instantiate (pipePrefab, new Vector3 (0f, 0f, lastEndPoint.z), pipePrefab.rotation) as Transform;
 			
 			activePipeList.Add (newPipe);
 			lastEndPoint = GetEndPointOfPipe (newPipe);
@@ -124,7 +123,7 @@ public class generationManager : MonoBehaviour
 		int difficulty = 0;
 		Vector3 weights = GetPipeWeights ();
 		
-		int randomNum = random.Next (1, 		101); // max is exclusive
+		int randomNum = random.Next (1, 101); // max is exclusive
 
 		if (randomNum <= weights.x) {
 			difficulty = 0;
@@ -255,8 +254,7 @@ public class generationManager : MonoBehaviour
 		Destroy (tempPipe.gameObject);
 		activePipeList [1] = newPipe;
 
-		float returnValue = firstEndPoint.z;
-		return returnValue;
+		return firstEndPoint.z;
 	}
 
 	public float DistanceIntoLevel ()

@@ -85,8 +85,7 @@ public class playerCollision : MonoBehaviour {
 			}
 			GooglePlayManager.Instance.isUsingPowerUp = true;
 
-			// GetComponent<playerCollision>() returns this same script.
-			other.gameObject.GetComponent<powerUp>().OnCollision(GetComponent<playerCollision>());
+			other.gameObject.GetComponent<powerUp>().OnCollision(this);
 			Destroy(other.gameObject);
 		}
 	}
@@ -181,12 +180,7 @@ public class playerCollision : MonoBehaviour {
 	/// </summary>
 	public bool DiskOrCartActive()
 	{
-		bool a = player.flyingDisk;
-		bool b = player.babyCart;
-		if (a || b) 
-			return true;
-		else 
-			return false;
+		return player.flyingDisk || player.babyCart;
 	}
 
 

@@ -132,8 +132,7 @@ public class playerMovement : MonoBehaviour
 						anim.SetBool (hash.jumping, true);
 						if (babyCart == true) babyCartAnim.SetBool (hash.jumping, true);
 	
-						int tempRandom = random.Next (0, 2);
-						anim.SetFloat (hash.randomNum, tempRandom);
+						anim.SetFloat (hash.randomNum, random.Next (0, 2));
 						yVelocity = jumpPower;
 					}
 				} 
@@ -202,11 +201,10 @@ public class playerMovement : MonoBehaviour
 					controller.height = 0f;
 					controller.center = new Vector3 (controller.center.x, 0.075f, controller.center.z);
 					sliding = true;
-					int random = UnityEngine.Random.Range (0, 2);
 					anim.SetBool (hash.sliding, true);
 					if (babyCart == true)
 						babyCartAnim.SetBool (hash.sliding, true);
-					anim.SetFloat (hash.randomNum, random);
+					anim.SetFloat (hash.randomNum, UnityEngine.Random.Range (0, 2));
 					Invoke ("SlideInvoke", 1f);
 				}
 			}
