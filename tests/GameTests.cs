@@ -1,4 +1,4 @@
-// The game's jobs (JOBS.md 1-24), each run through the host example as a player gives the commands,
+// What the game does, each part run through the host example as a player gives the commands,
 // then the rules they rest on.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The SDK bridge's jobs (JOBS.md 25-32): the Demo screen through the host, Facade and its helpers
+// What the SDK bridge does: the Demo screen through the host, Facade and its helpers
 // through the Android stand-in as the game joins them, then their parsing rules and error paths.
 using System;
 using System.Collections;
