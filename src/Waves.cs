@@ -18,7 +18,7 @@ public class Waves : MonoBehaviour
     public float upintensity = 0.005f;
     public float sideintensity = -0.5f;
     Vector3 upMotion;
-    Vector3 orginalPos;
+    Vector3 originalPos;
     Texture waterMat;
     float t;
 
@@ -30,7 +30,7 @@ public class Waves : MonoBehaviour
         uvs0 = mesh.uv;
         size = verts.Length;
         uvs = new Vector2[size];
-        orginalPos = transform.position;
+        originalPos = transform.position;
 	}
 
     void Update() 
@@ -51,6 +51,6 @@ public class Waves : MonoBehaviour
 
         // Equation of sin function  
         upMotion = new Vector3(0, Mathf.Sin(Time.time) * upintensity * speed, 0);
-        transform.position = orginalPos + upMotion;
+        transform.position = originalPos + upMotion;
     }
 }

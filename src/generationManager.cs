@@ -173,14 +173,14 @@ public class generationManager : MonoBehaviour
 		switch (id) 
 		{
 		case 0 :
-			int tempInt = random.Next (0, easyPipeList.Length);
-			return easyPipeList [tempInt];
+			int index = random.Next (0, easyPipeList.Length);
+			return easyPipeList [index];
 		case 1 :
-			tempInt = random.Next (0, mediumPipeList.Length);
-			return mediumPipeList [tempInt];
+			index = random.Next (0, mediumPipeList.Length);
+			return mediumPipeList [index];
 		case 2 :
-			tempInt = random.Next (0, hardPipeList.Length);
-			return hardPipeList [tempInt];
+			index = random.Next (0, hardPipeList.Length);
+			return hardPipeList [index];
 		}
 		throw new Exception ("GetPipe() could not return a value.");
 	}
@@ -210,9 +210,9 @@ public class generationManager : MonoBehaviour
 
 	Transform GetPowerUp () 
 	{
-		int tempInt = random.Next (0, 10);
+		int roll = random.Next (0, 10);
 		Transform returnPowerUp = null;
-		switch (tempInt)
+		switch (roll)
 		{
 			case 0 : returnPowerUp = powerUps [0]; break;
 			case 1 : returnPowerUp = powerUps [0]; break;
@@ -238,8 +238,8 @@ public class generationManager : MonoBehaviour
 	public void FlyingDiskInactive ()
 	{
 		flyingDisk = false;
-		int tempInt = coinPaths.Count;
-		for (int i = 0; i < tempInt; i++) 
+		int count = coinPaths.Count;
+		for (int i = 0; i < count; i++) 
 		{
 			Transform tempCoin = (Transform)coinPaths [0];
 			if (tempCoin != null) Destroy (tempCoin.gameObject);
