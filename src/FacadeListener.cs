@@ -52,7 +52,6 @@ public class FacadeListener : MonoBehaviour
 				_instance = UnityEngine.Object.FindObjectOfType(typeof(FacadeListener)) as FacadeListener;
 				if (_instance == null) {
 					GameObject obj = new GameObject("FacadeListener");
-					Facade = global::Facade.Instance;
 					_instance = obj.AddComponent<FacadeListener>();
 					DontDestroyOnLoad(obj);
 				}
